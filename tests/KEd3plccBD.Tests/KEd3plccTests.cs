@@ -61,6 +61,10 @@ namespace KEd3plccBD.Tests
             kactus.Set_Appserver(servidor, Servicio);
             Assert.Equal(1, kactus.ProgramLogin(new object[] { "", "clave" }, out datos, out error));
             Assert.Equal("Debe ingresar el usuario", error);
+            kactus = Conectar();
+            ReiniciarServidor();
+            Assert.Equal(1, kactus.ProgramLogin(new object[] { "ana", "clave" }, out datos, out error));
+            Assert.NotEmpty(error);
         }
 
         [Fact]
@@ -143,7 +147,7 @@ namespace KEd3plccBD.Tests
 
             kactus = Conectar();
             ReiniciarServidor();
-            Assert.Equal(0, kactus.Procesar(new object[] { "nomina" }, out datos, out error));
+            Assert.Equal(1, kactus.Procesar(new object[] { "nomina" }, out datos, out error));
             Assert.NotEmpty(error);
         }
 

@@ -350,13 +350,13 @@ namespace KEd3plccBD
             {
                 p_data_out = 0;
                 p_txtError = CEx.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException TimeoutEx)
             {
                 p_data_out = 0;
                 p_txtError = TimeoutEx.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
@@ -605,13 +605,13 @@ namespace KEd3plccBD
             {
                 pDataOut = (object)0;
                 pStError = CEx.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException TimeoutEx)
             {
                 pDataOut = (object)0;
                 pStError = TimeoutEx.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {
