@@ -20,7 +20,7 @@ namespace KEd3plccWCF
         public static ServiceHost Abrir(string servidor, string servicio)
         {
             var host = new ServiceHost(typeof(KEd3plccWCF));
-            host.AddServiceEndpoint(typeof(IKEd3plccWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://" + servidor + "/" + servicio);
+            host.AddServiceEndpoint(typeof(IKEd3plccWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + servidor + "/" + servicio);
             host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             host.Open();
             return host;
