@@ -7,7 +7,7 @@ namespace KEd3plccBD
     [Guid("5DF5692E-2E53-4A0E-846D-ED6130085197")]
     public interface IKEd3plcc
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStServicio);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

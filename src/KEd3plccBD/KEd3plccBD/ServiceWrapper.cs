@@ -13,11 +13,11 @@ namespace KactusDiscovery
         /// </summary>
         public T Channel { get; private set; }
 
-        /// <param name="valueA">Servidor de aplicaciones, host:puerto</param>
-        /// <param name="valueB">Nombre del servicio</param>
-        public ServiceWrapper(string valueA, string valueB)
+        /// <param name="pStServidor">Servidor de aplicaciones, host:puerto</param>
+        /// <param name="pStServicio">Nombre del servicio</param>
+        public ServiceWrapper(string pStServidor, string pStServicio)
         {
-            var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), new EndpointAddress("net.tcp://" + pStServidor + "/" + pStServicio));
             Channel = factory.CreateChannel();
         }
     }
