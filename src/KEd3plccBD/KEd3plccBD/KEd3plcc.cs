@@ -74,7 +74,7 @@ namespace KEd3plccBD
                 var result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return result == null ? DBNull.Value : result;
             }
-            catch (TimeoutException TimeoutEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 var result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -143,7 +143,7 @@ namespace KEd3plccBD
                 Params = "";
                 return result;
             }
-            catch (TimeoutException TimeoutEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 var result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref myParams, ref OwnerData);
@@ -496,8 +496,7 @@ namespace KEd3plccBD
             try
             {
                 var data = (object[])pDataIN;
-                var result = com.GenerarRMT(data);
-                return result;
+                return com.GenerarRMT(data);
                 
             }
             catch (FaultException e)
@@ -570,7 +569,7 @@ namespace KEd3plccBD
                 pDataOUT = data_out;
                 return result;
             }
-            catch (TimeoutException TimeoutEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 object[] data_out;
@@ -603,13 +602,13 @@ namespace KEd3plccBD
             }
             catch (CommunicationException CEx)
             {
-                pDataOut = (object)0;
+                pDataOut = 0;
                 pStError = CEx.Message;
                 return 1;
             }
             catch (TimeoutException TimeoutEx)
             {
-                pDataOut = (object)0;
+                pDataOut = 0;
                 pStError = TimeoutEx.Message;
                 return 1;
             }
@@ -644,7 +643,7 @@ namespace KEd3plccBD
                 pDataOut = data_out;
                 return result;
             }
-            catch (TimeoutException TimeoutEx)
+            catch (TimeoutException)
             {
                 InicializaServer();
                 var data = (object[])pDataIn;
